@@ -59,28 +59,59 @@ namespace QCC_TOOL.Tests
         }
 
         /// <summary>
-        /// Yes restarts the program, which ends the process that asked: so this runs the program in
-        /// a process of its own, from a copy of it, and clicks its windows as X shows them (Mono
-        /// names each control's window by its text). The tests' own window, which opens at the
-        /// same place, is hidden meanwhile.
+        /// Yes restarts the program, which ends the process that asked: so the program runs in a
+        /// process of its own here.
         /// </summary>
         [Fact]
         public void Language_switch_answered_Yes_saves_English_and_restarts_in_English()
         {
-            string dir = Path.Combine(App.Work, "switch");
-            Directory.CreateDirectory(dir);
-            foreach (string file in Directory.GetFiles(App.Bin).Where(f => Regex.IsMatch(Path.GetFileName(f), @"^(QCC_Tool\.|qcc_tool_|System\.)")))
-                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
-            App.Ui(() => { App.Form.Hide(); return 0; });
-            Process first = Process.Start(new ProcessStartInfo("mono", "QCC_Tool.exe") { WorkingDirectory = dir, UseShellExecute = false });
-            try
+            Apart("switch", dir =>
             {
+                Process first = Process.Start(new ProcessStartInfo("mono", "QCC_Tool.exe") { WorkingDirectory = dir, UseShellExecute = false });
                 Click(Window("QCC_Tool v2.0 - by galsadex", "English"));
                 Click(Window("Info", "Yes"));
                 Assert.True(first.WaitForExit(30000));
                 Assert.NotNull(Window("QCC_Tool v2.0 - by galsadex", "中文"));
                 Assert.NotNull(Window("QCC_Tool v2.0 - by galsadex", "Connect"));
                 Assert.Contains("value=\"qcc_tool_en\"", File.ReadAllText(Path.Combine(dir, "QCC_Tool.settings.config")));
+            });
+        }
+
+        /// <summary>
+        /// Mono keeps a named mutex inside one process, so the second copy is a second Form_Main
+        /// in a process of its own, made here from the program's classes as Program.Main makes one.
+        /// </summary>
+        [Fact]
+        public void A_second_instance_warns_in_the_current_language_and_exits_with_code_1()
+        {
+            Apart("second", dir =>
+            {
+                File.WriteAllText(Path.Combine(dir, "Second.cs"), "using QCC_TOOL; class Second { static void Main() {"
+                    + " GlobalData.SystemLanguage = \"qcc_tool_cn\"; GlobalData.GlobalLanguage = new Language();"
+                    + " new Form_Main(); new Form_Main(); } }");
+                X("mcs", "-out:" + dir + "/Second.exe -r:" + dir + "/QCC_Tool.exe -r:System.Windows.Forms " + dir + "/Second.cs");
+                Process second = Process.Start(new ProcessStartInfo("mono", "Second.exe") { WorkingDirectory = dir, UseShellExecute = false });
+                Click(Window("警告", "OK"));
+                Assert.True(second.WaitForExit(30000));
+                Assert.Equal(1, second.ExitCode);
+            });
+        }
+
+        /// <summary>
+        /// Runs a copy of the program apart from the tests' own, and works its windows as X shows
+        /// them (Mono names each control's window by its text). The tests' own window, which opens
+        /// at the same place, is hidden meanwhile.
+        /// </summary>
+        static void Apart(string name, Action<string> run)
+        {
+            string dir = Path.Combine(App.Work, name);
+            Directory.CreateDirectory(dir);
+            foreach (string file in Directory.GetFiles(App.Bin).Where(f => Regex.IsMatch(Path.GetFileName(f), @"^(QCC_Tool\.|qcc_tool_|System\.)")))
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+            App.Ui(() => { App.Form.Hide(); return 0; });
+            try
+            {
+                run(dir);
             }
             finally
             {
