@@ -69,7 +69,8 @@ static int parse_int(const char *t, long *v)
     return end != t && *end == 0;
 }
 
-/* The parts of "[a b c]" (sep ' ') or "{a, b, c}" (sep ','), trimmed; -1 when malformed. */
+/* The parts of "[a b c]" (sep ' ') or "{a, b, c}" (sep ','), trimmed; -1 when malformed (an
+ * empty part between commas, or a part too long). */
 static int split(const char *s, char open, char close, char sep, char part[PARTS][KEY_LEN])
 {
     size_t len = strlen(s);
@@ -92,7 +93,7 @@ static int split(const char *s, char open, char close, char sep, char part[PARTS
                 return -1;
             snprintf(part[n++], KEY_LEN, "%.*s", (int)(t - p), p);
         }
-        else if (sep != ' ' && (e < s + len - 1 || n > 0))
+        else if (sep != ' ')
             return -1;
         p = e + (e < s + len - 1);
     }
