@@ -31,19 +31,20 @@ namespace QCC_TOOL
         private void button_reg_Click(object sender, EventArgs e)
         {
             Register.RegisterClass My = new Register.RegisterClass();
+            string code = My.CreateCode();
             if (textBoxReg.Text == "")
             {
                 textBoxmain.BackColor = System.Drawing.Color.Salmon;
                 textBoxmain.Text = GlobalData.GlobalLanguage.xml_input_reg;
             }
-            else if (textBoxReg.Text != My.GetCode(My.CreateCode()))
+            else if (textBoxReg.Text != My.GetCode(code))
             {
                 textBoxmain.BackColor = System.Drawing.Color.Salmon;
                 textBoxmain.Text = GlobalData.GlobalLanguage.xml_reg_ng;
             }
             else
             {
-                My.SaveRegist(My.CreateCode(), textBoxReg.Text);
+                My.SaveRegist(code, textBoxReg.Text);
                 textBoxmain.BackColor = System.Drawing.Color.LimeGreen;
                 textBoxmain.Text = GlobalData.GlobalLanguage.xml_reg_ok;
                 ((Form_Main)this.Owner).Refresh_Method();

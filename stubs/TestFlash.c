@@ -2,7 +2,6 @@
  * It programs the flash of the simulated board of board.h: flReadProgramFiles loads an .xuv file
  * (lines "@address data" in hex), flProgramSpawn writes it into the board's flash lines and
  * flGetProgress then climbs to 100. Only the calls that QCC_Tool makes are here. */
-#include <ctype.h>
 #include <stdio.h>
 #include <string.h>
 #include "board.h"

@@ -57,15 +57,10 @@ namespace QCC_TOOL.Tests
             Assert.Equal(Texts.xml_port_ok, App.Text("textBoxmain"));
             Assert.All(ChipButtons, b => Assert.True(App.Enabled(b), b));
 
-            Assert.Equal(Texts.xml_port_ng, Connect_with_no_port());
+            App.Board("version 3.3.12.4");
+            Assert.Equal(Texts.xml_port_ng, App.Click("buttonConnect"));
             Assert.Equal("", App.Text("comboBox_Port"));
             Assert.All(ChipButtons, b => Assert.False(App.Enabled(b), b));
-        }
-
-        static string Connect_with_no_port()
-        {
-            App.Board("version 3.3.12.4");
-            return App.Click("buttonConnect");
         }
 
         [Fact]
