@@ -23,6 +23,7 @@ namespace QCC_TOOL
         const short TFL_OK = 0;   // Successful operation
         static uint Handle;
         Form_Reg f2 = new Form_Reg();
+        System.Threading.Mutex mutex; // kept for the form's life, so the name stays owned
         /// <summary>
         /// Re-entrancy guards. Delay pumps messages, so a second click can arrive while a burn,
         /// auto-burn or erase is still running.
@@ -69,7 +70,7 @@ namespace QCC_TOOL
             bool newmutex;
             // A second instance finds the named mutex already owned, warns the user and exits with
             // code 1.
-            System.Threading.Mutex mutex = new System.Threading.Mutex(true, "QCC_Tool_mutex", out newmutex);
+            mutex = new System.Threading.Mutex(true, "QCC_Tool_mutex", out newmutex);
             if (!newmutex)
             {
         
@@ -1110,8 +1111,8 @@ namespace QCC_TOOL
         }
         /// <summary>
         /// Parses nvscmd identifychip output. The chip name is the text after "Name:" (skipping the
-        /// label and one separator), up to one character before "Success". Returns null when
-        /// neither "Success" nor "success" appears.
+        /// label and one separator), up to one character before "Success" or "success". Returns
+        /// null when neither "Success" nor "success" appears.
         /// </summary>
         private string chip_check(string chip_port)
         {
@@ -1131,7 +1132,7 @@ namespace QCC_TOOL
             int istring1 = strProc.IndexOf("Success");
             int istring0 = strProc.IndexOf("success");
             int istring2 = strProc.IndexOf("Name:");
-            int istring3 = strProc.IndexOf("Success");
+            int istring3 = istring1 >= 0 ? istring1 : istring0;
             if (istring1 >= 0 || istring0 >= 0)
             {
                 chip_name = strProc.Substring(istring2 + 6, istring3 - istring2 - 7);

@@ -122,10 +122,10 @@ namespace QCC_TOOL
                 foreach (XmlNode node in nodelist)
                 {
                     // Add throws on a repeated element name, so two sibling elements with the same
-                    // tag make the whole load fail. Every child node is taken, including comments
-                    // and text nodes, whose Name is "#comment" or "#text"; two comments in one
-                    // file therefore also fail.
-                    DicLanguage.Add(node.Name, node.InnerText);
+                    // tag make the whole load fail. Comments and text nodes are not texts and are
+                    // skipped.
+                    if (node.NodeType == XmlNodeType.Element)
+                        DicLanguage.Add(node.Name, node.InnerText);
                 }
             }
             catch (Exception e)

@@ -63,6 +63,20 @@ namespace QCC_TOOL.Tests
             Assert.All(ChipButtons, b => Assert.False(App.Enabled(b), b));
         }
 
+        /// <summary>nvscmd may end its answer with "success" in lower case.</summary>
+        [Fact]
+        public void Connect_names_the_chip_when_nvscmd_answers_success_in_lower_case()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(App.Work, "lower")).FullName;
+            File.WriteAllText(Path.Combine(dir, "nvscmd.exe"), "#!/bin/sh\n\"" + Path.Combine(App.Bin, "nvscmd.exe") + "\" \"$@\" | sed s/Success/success/\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + dir + "/nvscmd.exe").WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + Path.PathSeparator + path);
+            try { Connect("USBTRB(1)", Chip514x); }
+            finally { Environment.SetEnvironmentVariable("PATH", path); }
+            Assert.Equal("QCC5141", App.Text("textBox_chip"));
+        }
+
         [Fact]
         public void Connect_picks_the_database_by_chip_family()
         {

@@ -51,6 +51,19 @@ namespace QCC_TOOL.Tests
         }
 
         [Fact]
+        public void A_language_file_with_comments_and_text_between_its_elements_loads()
+        {
+            XDocument doc = XDocument.Load(Path.Combine(App.Bin, "qcc_tool_en.xml"));
+            doc.Root.AddFirst(new XComment("translator"), new XComment("reviewer"));
+            doc.Root.Elements().First().AddAfterSelf(new XText("note"), new XElement("spare"), new XText("more"));
+            doc.Save(Path.Combine(App.Bin, "qcc_tool_notes.xml"));
+            string set = GlobalData.SystemLanguage;
+            GlobalData.SystemLanguage = "qcc_tool_notes";
+            try { Assert.Equal("Port:", new Language().xml_labelport); }
+            finally { GlobalData.SystemLanguage = set; }
+        }
+
+        [Fact]
         public void Language_switch_answered_No_leaves_the_setting()
         {
             string box = App.Answer("button_en", DialogResult.No);
