@@ -31,7 +31,7 @@ namespace QCC_TOOL
         private void button_reg_Click(object sender, EventArgs e)
         {
             Register.RegisterClass My = new Register.RegisterClass();
-            string code = My.CreateCode();
+            string code = textBoxCode.Text;
             if (textBoxReg.Text == "")
             {
                 textBoxmain.BackColor = System.Drawing.Color.Salmon;
