@@ -283,7 +283,7 @@ namespace QCC_TOOL
             this.buttonWRCap.TabIndex = 14;
             this.buttonWRCap.Text = "粗调频偏";
             this.buttonWRCap.UseVisualStyleBackColor = true;
-            this.buttonWRCap.Click += new System.EventHandler(this.button1_Click);
+            this.buttonWRCap.Click += new System.EventHandler(this.ButtonWRCap_Click);
             // 
             // buttonConnect
             // 

@@ -548,7 +548,7 @@ namespace QCC_TOOL
             TestEngineAPI.TestEngine.closeTestEngine(Handle);
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void ButtonWRCap_Click(object sender, EventArgs e)
         {
             progressBar1.Value = 0;
             textBoxmain.BackColor = System.Drawing.Color.LightSkyBlue;
@@ -846,14 +846,14 @@ namespace QCC_TOOL
                     if (chip_check_bool(" -usbdbg " + Regex.Replace(comboBox_Port.Text, "[^0-9]+", ""))) { break; }
                 }
             }
-            Thread thread1 = new Thread(ThreadMethod1);
+            Thread thread1 = new Thread(EraseThreadMethod);
             thread1.Start(burn);
         }
         /// <summary>
         /// Runs on a worker thread, so every control update goes through Invoke. The result is
         /// judged only by "Success" appearing in nvscmd's output.
         /// </summary>
-        public void ThreadMethod1(object obj)
+        public void EraseThreadMethod(object obj)
         {
             if (!iserase)
             {
