@@ -288,7 +288,7 @@ namespace QCC_TOOL
                         array_address = s.Split(',');
                         string[] array_address1;
                         array_address1 = array_address[2].Split('}');
-                        textBoxAddress.Text = array_address1[0].Substring(3).ToString().PadLeft(4, '0') + "-" + array_address[1].Substring(3, 2) + "-" + array_address[0].Substring(3).ToString().PadLeft(6, '0');
+                        textBoxAddress.Text = array_address1[0].Substring(3).PadLeft(4, '0') + "-" + array_address[1].Substring(3, 2) + "-" + array_address[0].Substring(3).PadLeft(6, '0');
                     }
                     else
                     {
@@ -1034,9 +1034,9 @@ namespace QCC_TOOL
         private void buttonConnect_Click(object sender, EventArgs e)
         {
             ushort numDevices = 256;
-            StringBuilder portNames = new StringBuilder((Int32)numDevices);
-            StringBuilder ueNames = new StringBuilder((Int32)numDevices);
-            StringBuilder bluesuite_ver = new StringBuilder((Int32)numDevices);
+            StringBuilder portNames = new StringBuilder(numDevices);
+            StringBuilder ueNames = new StringBuilder(numDevices);
+            StringBuilder bluesuite_ver = new StringBuilder(numDevices);
             string a1 = null;
             ushort availableNumDevices = 0;
             TestEngineAPI.TestEngine.teGetVersion(bluesuite_ver);
@@ -1051,8 +1051,7 @@ namespace QCC_TOOL
                 // The port list comes back comma-separated, and the first port is selected
                 // automatically. The chip is identified over TRB or USB-DBG depending on the tag
                 // in the port name.
-                string[] portstrNames = ((portNames == null ? "" : portNames.ToString()) ?? "").Split(',');
-                string[] portubNames = ((ueNames == null ? "" : ueNames.ToString()) ?? "").Split(',');
+                string[] portstrNames = portNames.ToString().Split(',');
                 comboBox_Port.Items.AddRange(portstrNames);
                 comboBox_Port.Text = portstrNames[0];
                 string aa = null;
